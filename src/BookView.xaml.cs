@@ -8,7 +8,8 @@ namespace Free_Programming_Books.Design
 	public partial class BookView : UserControl
 	{
 		/// <summary>
-		/// Only loads the XAML. Nothing here fills the name, ISBN, subtitle or image.
+		/// Only loads the XAML. The name, ISBN, subtitle and image are bound to the book shown
+		/// (DataContext), which the search results list sets for each row.
 		/// </summary>
 		public BookView()
 		{
