@@ -31,6 +31,7 @@ namespace Free_Programming_Books.Design
             {
                 buttonDirectDownload.Content = "Please wait... Getting direct download link.";
                 buttonDirectDownload.IsEnabled = false;
+                clickScript = null;
                 var client = new RestClient("http://it-ebooks.info/search/");
                 var request = new RestRequest(Method.GET);
                 request.AddQueryParameter("q", book.ISBN);
@@ -47,6 +48,10 @@ namespace Free_Programming_Books.Design
                                 webBrowser.Navigate(bookURL);
                             }));
                     }
+                    else
+                    {
+                        Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, new System.Threading.ThreadStart(directLinkFailed));
+                    }
                 });
             }
             catch (Exception e)
@@ -61,8 +66,10 @@ namespace Free_Programming_Books.Design
             buttonBookDownloadWithCaptch.Content = "Download " + book.Title + " [CAPTCHA REQUIRED]";
             try
             {
-                RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Internet Explorer\\Main", true);
-                key.SetValue("Display Inline Images", "no", RegistryValueKind.String);
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Internet Explorer\\Main", true))
+                {
+                    key.SetValue("Display Inline Images", "no", RegistryValueKind.String);
+                }
             }
             catch (Exception ex)
             {

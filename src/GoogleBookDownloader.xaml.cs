@@ -41,7 +41,9 @@ namespace Free_Programming_Books.Design
         {
             if (textBoxURL.Text.Length > 0)
             {
-                DownloadThread(textBoxURL.Text, textBoxDownloadLocation.Text);
+                buttonDownload.IsEnabled = false;
+                string url = textBoxURL.Text, path = textBoxDownloadLocation.Text;
+                new Thread(() => DownloadThread(url, path)) { IsBackground = true }.Start();
                 GAHandler.sendEventRequest("GBDownloader", "Download", "Click", textBoxURL.Text, "1"); ;
             }
             else
@@ -51,9 +53,8 @@ namespace Free_Programming_Books.Design
         }
 
         /// <summary>
-        /// Runs on the calling thread despite its name: buttonDownload_Click calls it directly, so
-        /// the UI thread is blocked until every page is saved, and the Dispatcher calls below run
-        /// synchronously.
+        /// Runs on the thread that buttonDownload_Click starts, so it sets the controls through the
+        /// Dispatcher.
         /// </summary>
         private void DownloadThread(String url, String path)
         {
@@ -102,7 +103,7 @@ namespace Free_Programming_Books.Design
             }
             catch (Exception ex)
             {
-                buttonDownload.IsEnabled = true;
+                Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, (ThreadStart)delegate { buttonDownload.IsEnabled = true; });
                 MessageBox.Show("Something goes wrong. Please try again.\nMake sure your Internet Connection are working.", "Oops", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                 ExceptionHandler.HandleException(ex, false, true, "Book : " + url);
             }

@@ -37,7 +37,7 @@ namespace Free_Programming_Books.Design
 
         private void webBrowser_Navigating(object sender, System.Windows.Navigation.NavigatingCancelEventArgs e)
         {
-            progressBar.Visibility = System.Windows.Visibility.Collapsed;
+            progressBar.Visibility = System.Windows.Visibility.Visible;
         }
 
         private void buttonClosePreview_Click(object sender, System.Windows.RoutedEventArgs e)
@@ -47,7 +47,7 @@ namespace Free_Programming_Books.Design
 
         private void webBrowser_LoadCompleted(object sender, System.Windows.Navigation.NavigationEventArgs e)
         {
-
+            progressBar.Visibility = System.Windows.Visibility.Collapsed;
         }
 
         public static void SetSilent(WebBrowser browser, bool silent)

@@ -43,7 +43,6 @@ namespace Free_Programming_Books.Design
             catch (Exception e)
             {
                 ExceptionHandler.HandleException(e, true, false, "Get Top Downloaded");
-                throw;
             }
            
         }

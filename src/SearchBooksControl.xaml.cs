@@ -16,6 +16,11 @@ namespace Free_Programming_Books.Design
 		/// </summary>
 		private Search searchObject = null;
 
+		/// <summary>
+		/// The query of the last search, which Next pages through.
+		/// </summary>
+		private string searchQuery = null;
+
 		public SearchBooksControl()
 		{
 			this.InitializeComponent();
@@ -23,8 +28,7 @@ namespace Free_Programming_Books.Design
 			try
 			{
 				searchObject = new Search();
-				// Next runs the same request as Search but keeps NextPage. It re-reads the search
-				// box, so the text that is there now is sent.
+				// Next runs the same request as Search but keeps NextPage and the query of that search.
 				this.pageController.buttonNext.Click += this.ButtonNext_Click;
 				GAHandler.sendPageViewRequest("Search");
 			}
@@ -55,6 +59,7 @@ namespace Free_Programming_Books.Design
 				// Starting from page 1 keeps a new query from continuing the previous query's
 				// paging.
 				searchObject.NextPage = 1;
+				searchQuery = this.textBoxSearch.Text.Trim();
 				booksForSearchQuery();
 			}
 			else
@@ -70,7 +75,6 @@ namespace Free_Programming_Books.Design
 		{
 			try
 			{
-				string searchQuery = this.textBoxSearch.Text.Trim();
 				this.progressBar.Visibility = System.Windows.Visibility.Visible;
 				this.pageController.IsNextPageRequestOnGoing(true);
 				// Stays disabled until the callback re-enables it, so a second search cannot start

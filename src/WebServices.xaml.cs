@@ -37,7 +37,7 @@ namespace Free_Programming_Books.Design
 				String body = "\n\n\nOSVersion : " + System.Environment.OSVersion + "\n.NET Version : " + System.Environment.Version + "\nIs 64-Bit OS : " + System.Environment.Is64BitOperatingSystem + "\n";
 				// Process.Start hands the mailto link to the default mail client. If that fails,
 				// the catch reports it instead of letting the click handler throw.
-				System.Diagnostics.Process.Start("mailto:support@project-home.example?subject=" + subject + "&body=" + body);
+				System.Diagnostics.Process.Start("mailto:support@project-home.example?subject=" + Uri.EscapeDataString(subject) + "&body=" + Uri.EscapeDataString(body));
 				// The event label carries the same system details as the mail body.
 				GAHandler.sendEventRequest("WebServices", "Bug Report", "Click", body, "1");
 			}
@@ -59,7 +59,7 @@ namespace Free_Programming_Books.Design
 			{
 				// Unlike the bug report, this mail has only a subject and no body.
 				String subject = "Free Programming e-book Downloader an - An idea ";
-				System.Diagnostics.Process.Start("mailto:support@project-home.example?subject=" + subject);
+				System.Diagnostics.Process.Start("mailto:support@project-home.example?subject=" + Uri.EscapeDataString(subject));
 				GAHandler.sendEventRequest("WebServices", "An Idea", "Click", "", "1");
 			}
 			catch (Exception ex)
