@@ -1,4 +1,3 @@
-using Free_Programming_Books.Design;
 using System;
 using System.Runtime.InteropServices;
 using System.Windows;
@@ -6,10 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using RestSharp;
 using Microsoft.Win32;
-using System.CodeDom.Compiler;
-
-using System.Windows.Controls.Primitives;
-using System.Windows.Media.Animation;
 
 namespace Free_Programming_Books.Design
 {

@@ -1,7 +1,5 @@
-using Microsoft.Win32;
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -44,7 +42,7 @@ namespace Free_Programming_Books.Design
                 buttonDownload.IsEnabled = false;
                 string url = textBoxURL.Text, path = textBoxDownloadLocation.Text;
                 new Thread(() => DownloadThread(url, path)) { IsBackground = true }.Start();
-                GAHandler.sendEventRequest("GBDownloader", "Download", "Click", textBoxURL.Text, "1"); ;
+                GAHandler.sendEventRequest("GBDownloader", "Download", "Click", textBoxURL.Text, "1");
             }
             else
             {

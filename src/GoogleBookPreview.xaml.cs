@@ -1,9 +1,6 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Runtime.InteropServices;
 using System.Windows.Controls;
-using Free_Programming_Books.Design;
-using Microsoft.Win32;
 
 namespace Free_Programming_Books.Design
 {

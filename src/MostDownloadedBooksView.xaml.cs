@@ -1,7 +1,5 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Windows.Controls;
-using Free_Programming_Books.Design;
 
 namespace Free_Programming_Books.Design
 {

@@ -1,6 +1,4 @@
-using System.CodeDom.Compiler;
 using System.Windows.Controls;
-using Free_Programming_Books.Design;
 
 namespace Free_Programming_Books.Design
 {
