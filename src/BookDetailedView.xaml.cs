@@ -44,7 +44,7 @@ namespace Free_Programming_Books.Design
         /// <summary>
         /// Shows book, which holds the full record already.
         /// </summary>
-        public void setupFullBookDetailsWithoLoading()
+        public void setupFullBookDetailsWithoutLoading()
         {
             showBook();
         }
@@ -66,7 +66,7 @@ namespace Free_Programming_Books.Design
 
         private void buttonPreview_Click(object sender, RoutedEventArgs e)
         {
-            googleBookPreview.loadPreivewForBook(book);
+            googleBookPreview.loadPreviewForBook(book);
             googleBookPreview.Visibility = Visibility.Visible;
         }
     }

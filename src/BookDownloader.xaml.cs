@@ -58,7 +58,7 @@ namespace Free_Programming_Books.Design
 
         public void updateViewDetails()
         {
-            buttonBookDownloadWithCaptch.Content = "Download " + book.Title + " [CAPTCHA REQUIRED]";
+            buttonBookDownloadWithCaptcha.Content = "Download " + book.Title + " [CAPTCHA REQUIRED]";
             try
             {
                 using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Internet Explorer\\Main", true))
@@ -124,12 +124,12 @@ namespace Free_Programming_Books.Design
             downloadProgressBar.Visibility = System.Windows.Visibility.Hidden;
             if ((this.Visibility == System.Windows.Visibility.Visible) && MessageBox.Show("Unable to fetch direct download link for " + book.Title + ".\n\n Do you want to download this book with alternative source.", "Oops", MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
             {
-                buttonBookDownloadWithCaptch_Click(buttonBookDownloadWithCaptch, null);
+                buttonBookDownloadWithCaptcha_Click(buttonBookDownloadWithCaptcha, null);
             }
         }
 
 
-        private void butonclose_Click(object sender, System.Windows.RoutedEventArgs e)
+        private void buttonClose_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             this.Visibility = System.Windows.Visibility.Hidden;
         }
@@ -147,7 +147,7 @@ namespace Free_Programming_Books.Design
             }
         }
 
-        private void buttonBookDownloadWithCaptch_Click(object sender, System.Windows.RoutedEventArgs e)
+        private void buttonBookDownloadWithCaptcha_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             Uri downloadUri;
             if (Uri.TryCreate(book.Download, UriKind.Absolute, out downloadUri)

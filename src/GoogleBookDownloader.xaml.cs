@@ -76,7 +76,7 @@ namespace Free_Programming_Books.Design
                 // picture.
                 MatchCollection matches = Regex.Matches(html, "\"pid\":\"(?<pid>.*?)\"", RegexOptions.ExplicitCapture);
                 // With one match Maximum is 0; with none it is -1.
-                Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, (ThreadStart)delegate { progrssBar.Maximum = matches.Count - 1; });
+                Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, (ThreadStart)delegate { progressBar.Maximum = matches.Count - 1; });
                 for (int i = 0; i < matches.Count; i++)
                 {
                     string pid = matches[i].Result("${pid}");
@@ -94,10 +94,10 @@ namespace Free_Programming_Books.Design
                         // so they sort in page order.
                         client.DownloadFile(src, directoryPath + string.Format("{0:0000}", i + 1) + ".png");
                     }
-                    Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, (ThreadStart)delegate { progrssBar.Value = i; });
+                    Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, (ThreadStart)delegate { progressBar.Value = i; });
                 }
                 MessageBox.Show("Download Completed.", "Oops", MessageBoxButton.OK, MessageBoxImage.Asterisk);
-                Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, (ThreadStart)delegate { progrssBar.Value = 0; buttonDownload.IsEnabled = true; });
+                Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, (ThreadStart)delegate { progressBar.Value = 0; buttonDownload.IsEnabled = true; });
             }
             catch (Exception ex)
             {

@@ -15,7 +15,7 @@ namespace Free_Programming_Books.Design
             GAHandler.sendPageViewRequest("Google Book Preview");
         }
 
-        public void loadPreivewForBook(Books book)
+        public void loadPreviewForBook(Books book)
         {
             buttonClosePreview.Content = "Close Google Book Preview of " + book.Title;
             string webPageToLoad = "<html><body><script type=\"text/javascript\" src=\"http://www.books.google.com/books/previewlib.js\"></script><script type=\"text/javascript\">GBS_insertEmbeddedViewer('ISBN:" + book.ISBN + "',730,300);</script></body></html>";

@@ -27,9 +27,9 @@ namespace Free_Programming_Books.Design
         {
             try
             {
-                TopDownloaded topDownlaoded = new TopDownloaded();
+                TopDownloaded topDownloaded = new TopDownloaded();
                 progressBar.Visibility = System.Windows.Visibility.Visible;
-                topDownlaoded.getAllTopDownloadedBooks(
+                topDownloaded.getAllTopDownloadedBooks(
                 topDownloadedResult =>
                 {
 
@@ -51,7 +51,7 @@ namespace Free_Programming_Books.Design
             if (((ListView)sender).SelectedIndex != -1)
             {
                 bookDetailedView.book = (Books)((ListView)sender).SelectedItem;
-                bookDetailedView.setupFullBookDetailsWithoLoading();
+                bookDetailedView.setupFullBookDetailsWithoutLoading();
                 bookListView.UnselectAll();
             }
         }

@@ -31,7 +31,7 @@ namespace Free_Programming_Books.Design
             if(((ListView)sender).SelectedIndex != -1)
             {
                 bookDetailedView.book  = (Books)((ListView)sender).SelectedItem;
-                bookDetailedView.setupFullBookDetailsWithoLoading();
+                bookDetailedView.setupFullBookDetailsWithoutLoading();
                 bookListView.UnselectAll();
             }
         }
