@@ -26,8 +26,8 @@ namespace Free_Programming_Books.Design
         }
 
         /// <summary>
-        /// Posts one hit, URL-encoded, without waiting for the answer. Analytics that fail break
-        /// no job, so nothing is thrown to the screen.
+        /// Posts one hit, URL-encoded, without waiting for the answer. A failed hit must not stop
+        /// the screen that sent it, so nothing is thrown.
         /// </summary>
         private static void sendHit(string type, string page, string category, string action, string label, string value)
         {

@@ -64,10 +64,9 @@ namespace Free_Programming_Books.Design
                 // The book id comes from the "id" query parameter; if absent, vol is null and
                 // pages are saved under the download location itself.
                 string vol = HttpUtility.ParseQueryString(uriBuilder.Query).Get("id");
-                var directoryPath = path;
                 // The download location must end with a backslash, as set in the constructor, or
                 // the id is glued onto the last folder name.
-                directoryPath += vol + "\\";
+                var directoryPath = path + vol + "\\";
                 Directory.CreateDirectory(directoryPath);
 
                 WebClient client = new WebClient();
@@ -83,10 +82,10 @@ namespace Free_Programming_Books.Design
                     html = client.DownloadString("http://books.google.com/books?id=" + vol + "&pg=" + pid + "&jscmd=click3");
                     // Only an exact single match for this pid is downloaded; otherwise that page
                     // is skipped but its number is still used.
-                    MatchCollection matches2 = Regex.Matches(html, "\"pid\":\"" + pid + "\",\"src\":\"(?<src>.*?)\"", RegexOptions.ExplicitCapture);
-                    if (matches2.Count == 1)
+                    MatchCollection srcMatches = Regex.Matches(html, "\"pid\":\"" + pid + "\",\"src\":\"(?<src>.*?)\"", RegexOptions.ExplicitCapture);
+                    if (srcMatches.Count == 1)
                     {
-                        string src = matches2[0].Result("${src}");
+                        string src = srcMatches[0].Result("${src}");
                         // The image address arrives with JSON-escaped ampersands, which must be
                         // restored before it is requested.
                         src = src.Replace("\\u0026", "&");
